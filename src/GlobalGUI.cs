@@ -53,6 +53,7 @@ public class LoadBattle : MonoBehaviour
 			progressTx.text = string.Format("{0}%", percent);
 			yield return null;
 		}
+		HideLoadBattle();
 	}
 }
 ////////////////////////////////
@@ -91,6 +92,7 @@ public class LoadMainMenu : MonoBehaviour
 			progressTx.text = string.Format("{0}%", percent);
 			yield return null;
 		}
+		HideBackground();
 	}
 }
 ///////////////////////////////////

@@ -1,0 +1,8 @@
+/// <summary>
+/// Today's progress on one daily mission.
+/// </summary>
+public class DailyTaskData
+{
+    public int number;
+    public bool isClaimed;
+}

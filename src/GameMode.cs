@@ -1,0 +1,7 @@
+public enum GameMode
+{
+    ARCADE,
+    VERSUS,
+    SURVIVAL,
+    BOSS_BATTLE
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// Menu sounds, indexing AudioManager.soundClips.
+/// </summary>
+public enum MenuSoundIndex
+{
+    CLICK,
+    BACK,
+    CHOOSE
+}

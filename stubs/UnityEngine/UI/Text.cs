@@ -1,0 +1,8 @@
+// Stand-in for the Unity engine's UI Text: a label.
+namespace UnityEngine.UI
+{
+    public class Text : Component
+    {
+        public string text;
+    }
+}
