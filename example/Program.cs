@@ -69,10 +69,12 @@ public static class Program
                 UnityEngine.Random.InitState(int.Parse(words[1]));
                 break;
             case "show":
+                var screen = new StringBuilder();
                 foreach (var root in UnityEngine.Object.FindObjectsOfType<Transform>().Where(t => t.parent == null))
                 {
-                    Show(root, 0);
+                    ShowInto(root, 0, screen);
                 }
+                Console.Write(screen);
                 break;
             default:
                 Console.WriteLine("? unknown command " + words[0]);
@@ -111,16 +113,8 @@ public static class Program
     }
 
     /// <summary>
-    /// Prints the active objects that show something, and those holding them, indented by depth.
+    /// Adds the active objects that show something, and those holding them, indented by depth.
     /// </summary>
-    private static bool Show(Transform transform, int depth)
-    {
-        var lines = new StringBuilder();
-        bool shown = ShowInto(transform, depth, lines);
-        Console.Write(lines);
-        return shown;
-    }
-
     private static bool ShowInto(Transform transform, int depth, StringBuilder lines)
     {
         if (!transform.gameObject.activeInHierarchy)
@@ -149,6 +143,10 @@ public static class Program
         var image = transform.GetComponent<Image>();
         var button = transform.GetComponent<Button>();
         var group = transform.GetComponent<CanvasGroup>();
+        if (transform.GetComponent<CameraFxHandle>() != null)
+        {
+            return " at " + transform.localPosition;
+        }
         if (text == null && image == null && button == null && group == null)
         {
             return null;
@@ -169,6 +167,11 @@ public static class Program
         if (image != null && image.material != null)
         {
             details.Append(" (").Append(image.material.name).Append(')');
+        }
+        var position = ((RectTransform) transform).anchoredPosition;
+        if (position.x != 0f || position.y != 0f)
+        {
+            details.Append(" at ").Append(position);
         }
         if (button != null && !button.interactable)
         {

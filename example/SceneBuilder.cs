@@ -42,9 +42,13 @@ public static class SceneBuilder
     public static void Register()
     {
         Host.Build(BuildPersistent);
-        Host.RegisterScene(SceneIndex.MainScene, () => BuildViews(ViewIndex.MenuView, typeof(EmptyView), typeof(MenuView),
-            typeof(SelectModeView), typeof(ArcadeView), typeof(PrepareFightView), typeof(IAPShopView), typeof(CasinoView),
-            typeof(CreditView), "ShopView", typeof(IAPShopView), "TutorialView", typeof(CreditView), "SettingView", typeof(CreditView)));
+        Host.RegisterScene(SceneIndex.MainScene, () =>
+        {
+            BuildViews(ViewIndex.MenuView, typeof(EmptyView), typeof(MenuView), typeof(SelectModeView), typeof(ArcadeView),
+                typeof(PrepareFightView), typeof(IAPShopView), typeof(CasinoView), typeof(CreditView), "ShopView",
+                typeof(IAPShopView), "TutorialView", typeof(CreditView), "SettingView", typeof(CreditView));
+            Make(typeof(UI2DManager), null);
+        });
         Host.RegisterScene(SceneIndex.Battle, BuildBattle);
     }
 
@@ -78,7 +82,6 @@ public static class SceneBuilder
     {
         var pool = MakePool("ViewManager", views);
         pool.AddComponent<ViewManager>().currentViewIndex = first;
-        Make(typeof(UI2DManager), null);
     }
 
     private static GameObject MakePool(string poolName, params object[] prefabs)

@@ -50,6 +50,7 @@ namespace OnePF
 
         public static void purchaseProduct(string sku, string developerPayload)
         {
+            UnityEngine.Debug.Log("[OpenIAB] " + sku + (storePays ? ": paid" : ": unpaid"));
             if (!storePays)
             {
                 OpenIABEventManager.Post(() => OpenIABEventManager.purchaseFailedEvent?.Invoke(6, "Unpaid"));
