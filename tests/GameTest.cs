@@ -92,10 +92,10 @@ public abstract class GameTest : IDisposable
     {
         Host.Reset();
         Console.SetOut(console);
-        Assert.False(log.ToString().Contains("Exception"), log.ToString());
         if (Directory.Exists(saveFolder))
         {
             Directory.Delete(saveFolder, true);
         }
+        Assert.False(log.ToString().Contains("Exception"), log.ToString());
     }
 }
