@@ -18,9 +18,9 @@ public class MatchTests : GameTest
     }
 
     /// <summary>
-    /// From the menu to the fight under way, with the second fighter chosen.
+    /// From the menu to the fight with the second fighter chosen, and that much game time on.
     /// </summary>
-    private void EnterBattle(string mode)
+    private void EnterBattle(string mode, float seconds = 7f)
     {
         Start();
         UnityEngine.Random.InitState(5);
@@ -30,7 +30,7 @@ public class MatchTests : GameTest
         Wait(1f);
         Press("BTN_CHOOSE", 1);
         Active<ArcadeView>().OnFight();
-        Wait(7f);
+        Wait(seconds);
     }
 
     /// <summary>
@@ -97,17 +97,10 @@ public class MatchTests : GameTest
     [Fact]
     public void AFightRunsFromTheIntroToAKnockOutAndTheResult()
     {
-        Start();
-        UnityEngine.Random.InitState(5);
-        Active<MenuView>().OnStartGame();
-        Wait(1f);
-        Active<SelectModeView>().OnVersus();
-        Wait(1f);
-        Active<ArcadeView>().OnFight();
-        Wait(0.3f);
+        EnterBattle("OnVersus", 0.3f);
         var intro = Active<PrepareFightView>();
-        Assert.Equal("kai", intro.p1Image.sprite.name);
-        Assert.NotEqual(0, Match.npc);
+        Assert.Equal("ryo", intro.p1Image.sprite.name);
+        Assert.NotEqual(1, Match.npc);
         Wait(3.7f);
         Assert.Equal(250f, intro.p1Image.GetComponent<RectTransform>().anchoredPosition.x);
         var loadScreen = SingletonMono<GlobalGUI>.I.loadBattle;

@@ -105,7 +105,6 @@ namespace DG.Tweening
 
     public enum Ease
     {
-        Linear,
         InOutCubic,
         OutSine,
         OutQuad,

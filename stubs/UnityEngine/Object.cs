@@ -183,10 +183,5 @@ namespace UnityEngine
         {
             return Host.objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components).Where(type.IsInstanceOfType);
         }
-
-        public override string ToString()
-        {
-            return name;
-        }
     }
 }
