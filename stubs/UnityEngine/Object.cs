@@ -69,7 +69,10 @@ namespace UnityEngine
                     CopyFields(pair.Key, pair.Value, copies);
                 }
             }
-            Host.Propagate(root, true, true);
+            if (root.activeInHierarchy)
+            {
+                Host.Propagate(root, true, true);
+            }
             return copies[original];
         }
 
@@ -100,9 +103,9 @@ namespace UnityEngine
         {
             for (var type = from.GetType(); type != typeof(MonoBehaviour) && type != typeof(Component); type = type.BaseType)
             {
-                foreach (var field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                foreach (var field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.DeclaredOnly))
                 {
-                    var value = field.IsPublic ? field.GetValue(from) : null;
+                    var value = field.GetValue(from);
                     if (value != null && IsSerialized(value))
                     {
                         field.SetValue(to, CopyValue(value, copies));
