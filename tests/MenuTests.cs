@@ -65,9 +65,7 @@ public class MenuTests : GameTest
     public void CasinoSpinsFreeTwiceADayForDiamondsAndForAVideo()
     {
         Start();
-        Active<MenuView>().OnCasino();
-        Wait(1f);
-        var casino = Active<CasinoView>();
+        var casino = OpenCasino();
         Assert.Equal("mira", casino.RewardImages[0].sprite.name);
         Assert.Equal(new[] { "", "30", "25", "20", "50", "10", "5", "100" }, casino.RewardTexts.Select(t => t.text));
 
@@ -106,6 +104,13 @@ public class MenuTests : GameTest
         Assert.NotNull(Active<MenuView>());
     }
 
+    private static CasinoView OpenCasino()
+    {
+        Active<MenuView>().OnCasino();
+        Wait(1f);
+        return Active<CasinoView>();
+    }
+
     /// <summary>
     /// A seed whose first draw of the wheel falls in [min, max) of the 100000 chances.
     /// </summary>
@@ -118,9 +123,7 @@ public class MenuTests : GameTest
     public void TheWheelPicksBySlotChanceAndAFighterPrizeMovesTheTableOn()
     {
         Start();
-        Active<MenuView>().OnCasino();
-        Wait(1f);
-        var casino = Active<CasinoView>();
+        var casino = OpenCasino();
         // Fighter table: slot 0 holds chances [0, 100), slot 1 [100, 4900).
         UnityEngine.Random.InitState(SeedDrawing(100, 4900));
         casino.FreeSpin();
@@ -138,9 +141,7 @@ public class MenuTests : GameTest
 
         Data.UnlockNewCharacter(CurrencyType.ZENIE, 0, "TRUNKS_TEEN");
         Start();
-        Active<MenuView>().OnCasino();
-        Wait(1f);
-        Assert.Equal(new[] { "5", "10", "100", "20", "50", "30", "25", "100" }, Active<CasinoView>().RewardTexts.Select(t => t.text));
+        Assert.Equal(new[] { "5", "10", "100", "20", "50", "30", "25", "100" }, OpenCasino().RewardTexts.Select(t => t.text));
         Data.saveData.lastFreeCasino = DateTime.MinValue;
         UnityEngine.Random.InitState(SeedDrawing(70000, 70100));
         Active<CasinoView>().FreeSpin();
