@@ -127,10 +127,13 @@ public class DialogManager : SingletonMono<DialogManager>
 			Resources.UnloadUnusedAssets();
 		}	
 
-		// The previous dialog is restored as current and walks in again.
+		// The previous dialog is restored as current and walks in again; with none left, no
+		// dialog is current.
 		if (dialogStack.Count > 0) {
 			currentDialog = dialogStack[dialogStack.Count - 1];
 			StartCoroutine("ExecuteWalkIn");
+		} else {
+			currentDialog = null;
 		}
 		if (callback != null) {
 			callback();

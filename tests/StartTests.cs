@@ -102,7 +102,7 @@ public class StartTests : GameTest
         Active<YesNoDialog>().OnYes();
         message.OnBack();
         Assert.Equal("yes", answers.Last());
-        Assert.Null(Dialog);
+        Assert.Null(DialogManager.CurrentDialog());
     }
 
     [Fact]
