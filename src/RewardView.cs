@@ -169,13 +169,13 @@ public class RewardView : View {
     }
 
     public void OnReborn() {
-        // Leaves the result screen before the ad plays; on failure only the message dialog shows
-        // over the empty view.
-        ViewManager.SwitchView(ViewIndex.EmptyView);
+        // Leaves the result screen only once the ad has played; on failure the message dialog
+        // shows over the result screen, whose buttons stay.
         SingletonMono<TrackingManager>.I.TrackEvent("REWARD_VIDEO_START", "placement", "1");
         bool showResult = SingletonMono<AdsManager>.I.ShowVideo((status) => {
             if (status == AdsManager.AdsVideoEndError.None) {
                 SingletonMono<TrackingManager>.I.TrackEvent("REWARD_VIDEO_DONE", "placement", "1");
+                ViewManager.SwitchView(ViewIndex.EmptyView);
 
                 SingletonMono<DataManager>.I.saveData.rewardVideoView++;
                 SingletonMono<DataManager>.I.UpdateDailyMission(4, 1);

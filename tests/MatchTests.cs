@@ -215,6 +215,11 @@ public class MatchTests : GameTest
         result.OnClaimAds();
         Assert.Equal("Could not load Ads. Please wait a few seconds!!", Message);
         Active<MessageDialog>().OnBack();
+        result.OnReborn();
+        Assert.Equal("Could not load Ads. Please wait a few seconds!!", Message);
+        Active<MessageDialog>().OnBack();
+        Wait(1f);
+        Assert.True(Active<RewardView>() == result && result.BTN_REBORN.activeSelf);
         SingletonMono<AdsManager>.I.videoLoaded = true;
         result.OnReborn();
         Wait(3.5f);
