@@ -64,7 +64,10 @@ public class CasinoView : View
     private static CasinoRewardConfig[] sConfigReward = null;
 
     private bool mIsSpinning;
-    private int mHeroReward = -1;
+    /// <summary>
+    /// Static like the table it indexes into, so a view built after a scene load still knows it.
+    /// </summary>
+    private static int mHeroReward = -1;
 
     private void OnEnable()
     {
@@ -93,6 +96,12 @@ public class CasinoView : View
     /// </summary>
     private void TryGenerateRewards()
     {
+        // A fighter prize unlocked elsewhere, as in the shop, is dropped and the table rebuilt.
+        if (mHeroReward >= 0 && SingletonMono<DataManager>.I.IsUnlockCharacter(ConfigDataManager.configFighter.records[mHeroReward].name))
+        {
+            mHeroReward = -1;
+            sConfigReward = null;
+        }
         if (sConfigReward != null || ConfigDataManager.configFighter == null)
             return;
 

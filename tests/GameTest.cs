@@ -32,6 +32,7 @@ public abstract class GameTest : IDisposable
         Host.Reset();
         SetStatic(typeof(MenuView), "reachMainMenu", false);
         SetStatic(typeof(CasinoView), "sConfigReward", null);
+        SetStatic(typeof(CasinoView), "mHeroReward", -1);
         SceneBuilder.Register();
         SceneManager.LoadScene(SceneIndex.MainScene);
         if (beforeFirstFrame != null)

@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using OnePF;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 
 /// <summary>
@@ -138,6 +139,10 @@ public class MenuTests : GameTest
         Assert.Equal("Congratulations! You unlock MIRA!!", Message);
         Assert.True(Data.IsUnlockCharacter("MIRA"));
         Assert.Equal("trunks_teen", casino.RewardImages[0].sprite.name);
+        // The main scene loads again, as on the way back from a battle.
+        SceneManager.LoadScene(SceneIndex.MainScene);
+        Wait(2f);
+        Assert.Equal("trunks_teen", OpenCasino().RewardImages[0].sprite.name);
 
         Data.UnlockNewCharacter(CurrencyType.ZENIE, 0, "TRUNKS_TEEN");
         Start();
