@@ -115,7 +115,8 @@ public class ViewManager : SingletonMono<ViewManager>
             {
                 stackView.RemoveAt(previousViewIndex);
             }
-            else if (currentView != null)
+            // A view still walking out from an earlier switch is on top already.
+            else if (currentView != null && stackView[previousViewIndex] != currentView.viewID)
             {
                 stackView.Add(currentView.viewID);
             }
