@@ -5,4 +5,5 @@ public class DailyTaskData
 {
     public int number;
     public bool isClaimed;
+    public bool isCompleteTracked;
 }

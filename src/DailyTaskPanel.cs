@@ -60,9 +60,12 @@ public class DailyTaskPanel : MonoBehaviour {
                     dailyTaskList[i].LBL_TASK_PROGRESS.text = string.Format("PROGRESS: {0}/{1}", taskConfig.target, taskConfig.target);
                     dailyTaskList[i].BTN_CLAIM.interactable = true;
                     ret = true;
-                    // Fires on every refresh while the mission is complete and unclaimed, not only
-                    // once.
-                    SingletonMono<TrackingManager>.I.TrackEvent("COMPLETE_DAILY_QUEST", "quest_id", taskConfig.id.ToString());
+                    // Sent once a day per mission, on the first refresh that finds it complete.
+                    if (!taskData.isCompleteTracked) {
+                        taskData.isCompleteTracked = true;
+                        SingletonMono<DataManager>.I.SaveGameData();
+                        SingletonMono<TrackingManager>.I.TrackEvent("COMPLETE_DAILY_QUEST", "quest_id", taskConfig.id.ToString());
+                    }
                 }
                 else {
                     dailyTaskList[i].LBL_TASK_PROGRESS.text = string.Format("PROGRESS: {0}/{1}", taskData.number, taskConfig.target);

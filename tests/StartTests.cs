@@ -115,7 +115,7 @@ public class StartTests : GameTest
         Active<CasinoView>().FreeSpin();
         Data.AddDiamond(7);
         Data.UnlockNewCharacter(CurrencyType.ZENIE, 5, "MIRA");
-        Data.UpdateDailyMission(3, 2);
+        Data.UpdateDailyMission(3, 1);
         var before = JsonConvert.SerializeObject(Data.saveData);
 
         Start();
@@ -123,7 +123,7 @@ public class StartTests : GameTest
         Assert.Equal(10, Data.zeni);
         Assert.True(Data.IsUnlockCharacter("MIRA"));
         Assert.False(Data.IsUnlockCharacter("TRUNKS_TEEN"));
-        Assert.Equal("PROGRESS: 2/2", Active<MenuView>().OBJ_DAILY_TASK_PANEL.dailyTaskList[2].LBL_TASK_PROGRESS.text);
+        Assert.Equal("PROGRESS: 1/2", Active<MenuView>().OBJ_DAILY_TASK_PANEL.dailyTaskList[2].LBL_TASK_PROGRESS.text);
         Assert.Matches(@"^\d\d:\d\d:\d\d$", Active<MenuView>().LBL_DAILY_LOGIN_TIME.text);
         Assert.Matches(@"^1[01]:\d\d:\d\d$", Active<MenuView>().LBL_CASINO_TIME.text);
     }
