@@ -65,7 +65,7 @@ public class ArcadeView : View
         var numberFighter = ConfigDataManager.configFighter.records.Count;
         for (int i = 0; i < numberFighter; i++)
         {
-            var objCharItem = GameObject.Instantiate(characterItem) as GameObject;
+            var objCharItem = GameObject.Instantiate(characterItem);
             objCharItem.transform.SetParent(fighterListContent);
             objCharItem.transform.localScale = Vector3.one;
             var charItem = objCharItem.GetComponent<CharacterItem>();

@@ -255,7 +255,7 @@ public class CasinoView : View
         }
 
         mIsSpinning = true;
-        ((DataManager) SingletonMono<DataManager>.I).SpendDiamond(SpinPrice);
+        SingletonMono<DataManager>.I.SpendDiamond(SpinPrice);
         RequestSpin(SpinType.DiamondSpin);
         UpdateUI();
     }
@@ -344,15 +344,15 @@ public class CasinoView : View
         switch (type)
         {
             case CasinoRewardType.ZENIE:
-                ((DataManager) SingletonMono<DataManager>.I).AddZeni(amount);
+                SingletonMono<DataManager>.I.AddZeni(amount);
                 param.msg = string.Format("Congratulations! You get {0} Zeni from casino!!", amount);
                 break;
             case CasinoRewardType.DIAMOND:
-                ((DataManager) SingletonMono<DataManager>.I).AddDiamond(amount);
+                SingletonMono<DataManager>.I.AddDiamond(amount);
                 param.msg = string.Format("Congratulations! You get {0} Diamond from casino!!", amount);
                 break;
             case CasinoRewardType.FIGHTER:
-                ((DataManager) SingletonMono<DataManager>.I).UnlockNewCharacter(CurrencyType.ZENIE, 
+                SingletonMono<DataManager>.I.UnlockNewCharacter(CurrencyType.ZENIE, 
                     0, ConfigDataManager.configFighter.records[mHeroReward].name);
                 param.msg = string.Format("Congratulations! You unlock {0}!!",
                     ConfigDataManager.configFighter.records[mHeroReward].name);
