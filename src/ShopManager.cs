@@ -240,14 +240,14 @@ public class ShopManager : SingletonMono<ShopManager>
 						int[] diamondPack = new int[] {40, 150, 400, 1000, 3000, 7000};
 						// Amount comes from the pack position, e.g. index 3 gives 1000, or 1500
 						// with the first-purchase bonus of half (integer division).
-						int hasDiamond = diamondPack[i];
+						int diamondAmount = diamondPack[i];
 						if (SingletonMono<DataManager>.I.hasFirstPurchaseBonus)
 						{
-							hasDiamond += diamondPack[i]/2;
+							diamondAmount += diamondPack[i]/2;
 						}
-						SingletonMono<DataManager>.I.saveData.diamond += hasDiamond;
+						SingletonMono<DataManager>.I.saveData.diamond += diamondAmount;
 						BuyDiamondDialogParams p1 = new BuyDiamondDialogParams();
-						p1.diamond = hasDiamond;
+						p1.diamond = diamondAmount;
 						DialogManager.Show(DialogIndex.BuyDiamondDialog, p1);
 						break;
 					case AGame_StarterPack_1:

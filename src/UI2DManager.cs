@@ -8,9 +8,8 @@ public class UI2DManager : SingletonMono<UI2DManager>
     {
         // Exactly the panel at the enum's value is active; the order of UIList must match the UI2D
         // values.
-        int index = UIList.Length;
         int uiIndex = (int) ui;
-        for (int i = 0; i < index; i++)
+        for (int i = 0; i < UIList.Length; i++)
         {
             UIList[i].SetActive(i == uiIndex);
         }
