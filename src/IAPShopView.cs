@@ -37,8 +37,8 @@ public class IAPShopView: View {
 
         // ContainsKey comes first so the indexer never runs on a missing key; a count of 0 still
         // shows the pack.
-        if (SingletonMono<DataManager>.I.saveData.iapPurchased.ContainsKey("com.dragon.starterpack") 
-            && SingletonMono<DataManager>.I.saveData.iapPurchased["com.dragon.starterpack"] > 0) {
+        if (SingletonMono<DataManager>.I.saveData.iapPurchased.ContainsKey(ShopManager.AGame_StarterPack_1) 
+            && SingletonMono<DataManager>.I.saveData.iapPurchased[ShopManager.AGame_StarterPack_1] > 0) {
             OBJ_STARTER_PACK.SetActive(false);
         }
         else {

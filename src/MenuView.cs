@@ -46,8 +46,8 @@ public class MenuView : View {
             // Skipped on first launch; shown later only while the starter pack has not been
             // bought.
             if (!SingletonMono<DataManager>.I.firstLaunch) {
-                if (!SingletonMono<DataManager>.I.saveData.iapPurchased.ContainsKey("com.dragon.starterpack") || 
-                    SingletonMono<DataManager>.I.saveData.iapPurchased["com.dragon.starterpack"] <= 0) {
+                if (!SingletonMono<DataManager>.I.saveData.iapPurchased.ContainsKey(ShopManager.AGame_StarterPack_1) || 
+                    SingletonMono<DataManager>.I.saveData.iapPurchased[ShopManager.AGame_StarterPack_1] <= 0) {
                     StartCoroutine(CRShowStarterPack());
                 }
             }
